@@ -1,0 +1,16 @@
+public class Enums
+{
+    public enum DriveType
+    {
+        Wheel,
+        Acc,
+        Arrows
+    }
+
+    public enum ScreenState
+    {
+        StartScreen,
+        ChooseScreen,
+        GameScreen
+    }
+}
