@@ -437,13 +437,13 @@ public class MainController : MonoBehaviour
 
         if (currentCar.speedArrow != null)
         {
-            // Speed dial angle is 40 minus 5° per speed unit, e.g. speed 10 gives -10°.
-            currentCar.speedArrow.transform.rotation = Quaternion.Euler(0,0, 40 - (car.CurrentSpeed * 5));
+            // Speed dial angle is the car's zero (40° for car 1) minus 5° per speed unit, e.g. speed 10 gives -10° on car 1.
+            currentCar.speedArrow.transform.rotation = Quaternion.Euler(0,0, speedNol - (car.CurrentSpeed * 5));
         }
         if (currentCar.tahoArrow != null)
         {
-            // Tacho angle is -37 minus 200° per unit of RevsFactor, e.g. 0.5 gives -137°.
-            currentCar.tahoArrow.transform.rotation = Quaternion.Euler(0,0, (-37 - car.RevsFactor * 200));
+            // Tacho angle is the car's zero (-37° for car 1) minus 200° per unit of RevsFactor, e.g. 0.5 gives -137° on car 1.
+            currentCar.tahoArrow.transform.rotation = Quaternion.Euler(0,0, (tahoNol - car.RevsFactor * 200));
         }
         if (currentCar.wheel != null)
         {

@@ -150,6 +150,12 @@ public class GameTests
         Assert.True(car.transform.position.z < stopped);
         Type("CheckEnngine", "wait 10");
         Assert.Equal(0, car.CurrentSpeed);
+
+        Play("StartGame", "setCar 2", "ShowVideo", "setCar 2", "wait 2", "GasDown", "wait 2");
+        car = Find("car").GetComponent<CarController>();
+        GameObject cabin2 = Find("cabin2");
+        Assert.InRange(SFun.getChildGameObject(cabin2, "speed_arrow").transform.rotation.eulerAngles.z - (-50 - car.CurrentSpeed * 5), -1, 1);
+        Assert.InRange(SFun.getChildGameObject(cabin2, "taho_arrow").transform.rotation.eulerAngles.z - (-44 - car.RevsFactor * 200), -1, 1);
     }
 
     [Fact]
