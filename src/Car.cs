@@ -9,7 +9,7 @@ public class Car
     {
         public GameObject cabin;
         public GameObject speedArrow;
-        public GameObject tahoArrow;
+        public GameObject tachoArrow;
         public GameObject wheel;
     }
 }

@@ -126,7 +126,7 @@ public class MainController : MonoBehaviour
         // object name.
         currentCar.cabin = SFun.getChildGameObject(GetComponent<ScreenController>().gameMenu, "cabin" + choose);
         currentCar.speedArrow = SFun.getChildGameObject(currentCar.cabin, "speed_arrow");
-        currentCar.tahoArrow = SFun.getChildGameObject(currentCar.cabin, "taho_arrow");
+        currentCar.tachoArrow = SFun.getChildGameObject(currentCar.cabin, "taho_arrow");
         currentCar.wheel = SFun.getChildGameObject(currentCar.cabin, "wheel_inner");
 
         // Sets the dials and the inner wheel to their rest pose before the first physics step.
@@ -416,21 +416,21 @@ public class MainController : MonoBehaviour
 
     void rotateArrows()
     {
-        int speedNol = 0;
-        int tahoNol = 0;
+        int speedZero = 0;
+        int tachoZero = 0;
         switch (choose)
         {
             case 1:
-                speedNol = 40;
-                tahoNol = -37;
+                speedZero = 40;
+                tachoZero = -37;
                 break;
             case 2:
-                speedNol = -50;
-                tahoNol = -44;
+                speedZero = -50;
+                tachoZero = -44;
                 break;
             case 3:
-                speedNol = -55;
-                tahoNol = -55;
+                speedZero = -55;
+                tachoZero = -55;
                 break;
         }
 
@@ -438,12 +438,12 @@ public class MainController : MonoBehaviour
         if (currentCar.speedArrow != null)
         {
             // Speed dial angle is the car's zero (40° for car 1) minus 5° per speed unit, e.g. speed 10 gives -10° on car 1.
-            currentCar.speedArrow.transform.rotation = Quaternion.Euler(0,0, speedNol - (car.CurrentSpeed * 5));
+            currentCar.speedArrow.transform.rotation = Quaternion.Euler(0,0, speedZero - (car.CurrentSpeed * 5));
         }
-        if (currentCar.tahoArrow != null)
+        if (currentCar.tachoArrow != null)
         {
             // Tacho angle is the car's zero (-37° for car 1) minus 200° per unit of RevsFactor, e.g. 0.5 gives -137° on car 1.
-            currentCar.tahoArrow.transform.rotation = Quaternion.Euler(0,0, (tahoNol - car.RevsFactor * 200));
+            currentCar.tachoArrow.transform.rotation = Quaternion.Euler(0,0, (tachoZero - car.RevsFactor * 200));
         }
         if (currentCar.wheel != null)
         {
