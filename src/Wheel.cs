@@ -52,11 +52,11 @@ public class Wheel : MonoBehaviour, IDragHandler, IPointerDownHandler, IPointerU
 	float angleBetweenPoints(Vector2 position1, Vector2 position2)
 	{
 		Vector2 angleVector = position2 - position1;
-		Vector2 leftVector = new Vector2(1, 0);
-		float angle = Vector2.Angle(angleVector, leftVector);
+		Vector2 rightVector = new Vector2(1, 0);
+		float angle = Vector2.Angle(angleVector, rightVector);
 		// The cross product's z is negative y here, so points below the centre map to 180..360.
 		// The result is counter-clockwise from +x in 0..360.
-		if (Vector3.Cross(angleVector, leftVector).z > 0)
+		if (Vector3.Cross(angleVector, rightVector).z > 0)
 			angle = 360 - angle;
 		return angle;
 	}
