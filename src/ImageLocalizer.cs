@@ -9,7 +9,7 @@ public class ImageLocalizer : MonoBehaviour {
     public Sprite russian;
 
      void Start () {
-         if (Application.systemLanguage.ToString() == "Russian")
+         if (Application.systemLanguage == SystemLanguage.Russian)
          {
              gameObject.GetComponent<Image>().sprite = russian;
          }
